@@ -105,10 +105,10 @@ namespace TCVisionDemo
                     }
                 }
                Point p = proPictureBox1.GetMousePos();
-               label1.Text = string.Format("X={0},Y={1}", p.X, p.Y);
                 // GetPixel throws when the cursor lies outside the image. The empty catch then
                 // leaves both labels unchanged.
                 Color color = ((Bitmap)proPictureBox1.Image).GetPixel(p.X, p.Y);
+               label1.Text = string.Format("X={0},Y={1}", p.X, p.Y);
                 label2.Text = string.Format("R={0},G={1},B={2}", color.R, color.G, color.B);
             }
             catch (Exception)
@@ -179,10 +179,10 @@ namespace TCVisionDemo
         }
         public void SaveImage()
         {
-            // Names have one-second resolution, so two saves within the same second write to the
-            // same file.
-            string strname = DateTime.Now.ToString("yyyyMMddHHmmss") + ".jpg";
-            proPictureBox1.Image.Save(AppDomain.CurrentDomain.BaseDirectory + @"Images\" + strname);
+            string strDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Images");
+            Directory.CreateDirectory(strDir);
+            string strname = DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".jpg";
+            proPictureBox1.Image.Save(Path.Combine(strDir, strname), System.Drawing.Imaging.ImageFormat.Jpeg);
         }
     }
 }
