@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -6,7 +7,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using TCVisionDemo;
 using TwinCAT.Ads;
@@ -20,6 +20,7 @@ public class CarmraPageTests : IDisposable
     readonly Bitmap _first = MakeImage(40, 30, 0);
     readonly Bitmap _second = MakeImage(30, 20, 90);
     readonly Process _plc;
+    readonly BlockingCollection<string> _plcLines = new BlockingCollection<string>();
     readonly TcAdsClient _ads = new TcAdsClient();
     readonly Form _form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), ClientSize = new Size(1053, 614) };
 
@@ -38,7 +39,9 @@ public class CarmraPageTests : IDisposable
             UseShellExecute = false,
             RedirectStandardOutput = true
         });
-        _plc.StandardOutput.ReadLine();
+        _plc.OutputDataReceived += (sender, e) => _plcLines.Add(e.Data);
+        _plc.BeginOutputReadLine();
+        PlcLine();
         _ads.Connect(port);
     }
 
@@ -75,6 +78,14 @@ public class CarmraPageTests : IDisposable
         _form.Show();
         Application.DoEvents();
         return page;
+    }
+
+    // The next line that the PLC prints, or null after 5 s.
+    string PlcLine()
+    {
+        string strLine;
+        _plcLines.TryTake(out strLine, 5000);
+        return strLine;
     }
 
     static T Find<T>(CarmraPage page, string strName) where T : Control
@@ -129,7 +140,7 @@ public class CarmraPageTests : IDisposable
     }
 
     [Fact]
-    public async Task DragSetsRegionAndWritesItToPlcOnlyOnPageZero()
+    public void DragSetsRegionAndWritesItToPlcOnlyOnPageZero()
     {
         var page1 = ShowPage(1);
         Mouse(page1, "OnMouseDown", 1, 2);
@@ -142,10 +153,8 @@ public class CarmraPageTests : IDisposable
         Mouse(page0, "OnMouseMove", 8, 10);
         Mouse(page0, "OnMouseUp", 9, 12);
         Assert.Equal(new uint[] { 3, 4, 6, 8 }, Region(page0));
-        var line = _plc.StandardOutput.ReadLineAsync();
-        Assert.Same(line, await Task.WhenAny(line, Task.Delay(5000)));
-        Assert.Equal("Prg_Vision.stDrawRoi X=3,Y=4,width=5,height=6", await line);
-        Assert.Equal("Prg_Vision.stDrawRoi X=3,Y=4,width=6,height=8", await _plc.StandardOutput.ReadLineAsync());
+        Assert.Equal("Prg_Vision.stDrawRoi X=3,Y=4,width=5,height=6", PlcLine());
+        Assert.Equal("Prg_Vision.stDrawRoi X=3,Y=4,width=6,height=8", PlcLine());
     }
 
     static uint[] Region(CarmraPage page)
