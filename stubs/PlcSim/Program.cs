@@ -67,10 +67,11 @@ namespace PlcSim
         static uint Handle(uint group, uint offset, byte[] data, BinaryWriter reply)
         {
             string strName;
+            byte[] image;
             if (group == 0xF003)
             {
                 strName = Encoding.UTF8.GetString(data);
-                if (strName != "Prg_Vision.stDrawRoi" && FindImage(strName, out data) == null)
+                if (strName != "Prg_Vision.stDrawRoi" && FindImage(strName, out image) == null)
                     return ErrNotFound;
                 _handles[_nNextHandle] = strName;
                 reply.Write(_nNextHandle++);
@@ -91,7 +92,6 @@ namespace PlcSim
                     BitConverter.ToUInt32(data, 4), BitConverter.ToUInt32(data, 8), BitConverter.ToUInt32(data, 12));
                 return 0;
             }
-            byte[] image;
             Size? size = FindImage(strName, out image);
             if (size == null)
                 return ErrNotFound;
