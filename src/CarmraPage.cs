@@ -21,6 +21,7 @@ namespace TCVisionDemo
         CxFlatUI.CxFlatTextBox cxFlatTextBox5;
         private RectPosInfo _nDrawRectPos = new RectPosInfo();
         private bool _bMousePress = false;
+        private Point _ptMouseDown;
         public CarmraPage()
         {
             InitializeComponent();
@@ -98,10 +99,14 @@ namespace TCVisionDemo
                         info.nImageHeight = reader.ReadUInt32();
 
                         //将图像显示
-                        MemoryStream ms = new MemoryStream(info.bitmapBytes);
+                        Image imgOld = proPictureBox1.Image;
                         // A Bitmap built from a stream needs that stream for its lifetime, so the
-                        // outer copy is taken to detach it from ms.
-                        proPictureBox1.Image = new Bitmap(new Bitmap(ms));
+                        // outer copy is taken to detach it from ms; ms, the inner bitmap and the
+                        // frame shown before are released.
+                        using (MemoryStream ms = new MemoryStream(info.bitmapBytes))
+                        using (Bitmap bmp = new Bitmap(ms))
+                            proPictureBox1.Image = new Bitmap(bmp);
+                        imgOld.Dispose();
                     }
                 }
                Point p = proPictureBox1.GetMousePos();
@@ -142,6 +147,7 @@ namespace TCVisionDemo
             {
                 _nDrawRectPos.X =(uint)proPictureBox1.GetMousePos().X;
                 _nDrawRectPos.Y = (uint)proPictureBox1.GetMousePos().Y;
+                _ptMouseDown = new Point((int)_nDrawRectPos.X, (int)_nDrawRectPos.Y);
                 _bMousePress = true;
             }
         }
@@ -151,8 +157,7 @@ namespace TCVisionDemo
             if (e.Button == MouseButtons.Left)
             {
                 _bMousePress = false;
-                _nDrawRectPos.width = (uint)proPictureBox1.GetMousePos().X - _nDrawRectPos.X;
-                _nDrawRectPos.height = (uint)proPictureBox1.GetMousePos().Y - _nDrawRectPos.Y;
+                SetDrawRect();
                 // The region is sent to the controller only for page index 0.
                 if(_nPIndex == 0)
                 adsClient.WriteSymbol("Prg_Vision.stDrawRoi", _nDrawRectPos, true);
@@ -165,8 +170,7 @@ namespace TCVisionDemo
             {
                 if(_bMousePress)
                 {
-                    _nDrawRectPos.width = (uint)proPictureBox1.GetMousePos().X - _nDrawRectPos.X;
-                    _nDrawRectPos.height = (uint)proPictureBox1.GetMousePos().Y - _nDrawRectPos.Y;
+                    SetDrawRect();
                     if (_nPIndex == 0)
                         adsClient.WriteSymbol("Prg_Vision.stDrawRoi", _nDrawRectPos, true);
                     else if (_nPIndex == 1)
@@ -176,6 +180,17 @@ namespace TCVisionDemo
                 }
             }
 
+        }
+
+        // The region runs from the press to the cursor either way, and stops at the picture's top and left.
+        private void SetDrawRect()
+        {
+            Point p = proPictureBox1.GetMousePos();
+            p = new Point(Math.Max(p.X, 0), Math.Max(p.Y, 0));
+            _nDrawRectPos.X = (uint)Math.Min(p.X, _ptMouseDown.X);
+            _nDrawRectPos.Y = (uint)Math.Min(p.Y, _ptMouseDown.Y);
+            _nDrawRectPos.width = (uint)Math.Abs(p.X - _ptMouseDown.X);
+            _nDrawRectPos.height = (uint)Math.Abs(p.Y - _ptMouseDown.Y);
         }
         public void SaveImage()
         {

@@ -22,7 +22,7 @@ public class CarmraPageTests : IDisposable
     readonly Process _plc;
     readonly BlockingCollection<string> _plcLines = new BlockingCollection<string>();
     readonly TcAdsClient _ads = new TcAdsClient();
-    readonly Form _form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), ClientSize = new Size(1053, 614) };
+    readonly Form _form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(20, 20), ClientSize = new Size(1053, 614) };
 
     public CarmraPageTests()
     {
@@ -116,8 +116,10 @@ public class CarmraPageTests : IDisposable
         var page = ShowPage(0);
         Assert.Equal(new object[] { "ipSrc", "ipDst", "ipNone" }, Find<ComboBox>(page, "cbImageSel").Items.Cast<object>());
         Mouse(page, "OnMouseMove", 5, 7);
+        Image imgBefore = Find<ProPictureBox>(page, "proPictureBox1").Image;
         page.UpdateImage();
         AssertShows(page, _first);
+        Assert.Throws<ArgumentException>(() => imgBefore.Width); // released
         Color color = _first.GetPixel(5, 7);
         Assert.Equal("X=5,Y=7", Find<Label>(page, "label1").Text);
         Assert.Equal(string.Format("R={0},G={1},B={2}", color.R, color.G, color.B), Find<Label>(page, "label2").Text);
@@ -155,6 +157,13 @@ public class CarmraPageTests : IDisposable
         Assert.Equal(new uint[] { 3, 4, 6, 8 }, Region(page0));
         Assert.Equal("Prg_Vision.stDrawRoi X=3,Y=4,width=5,height=6", PlcLine());
         Assert.Equal("Prg_Vision.stDrawRoi X=3,Y=4,width=6,height=8", PlcLine());
+
+        Mouse(page0, "OnMouseDown", 9, 12);
+        Mouse(page0, "OnMouseMove", 5, 10);
+        Mouse(page0, "OnMouseUp", -4, 3);
+        Assert.Equal(new uint[] { 0, 3, 9, 9 }, Region(page0));
+        Assert.Equal("Prg_Vision.stDrawRoi X=5,Y=10,width=4,height=2", PlcLine());
+        Assert.Equal("Prg_Vision.stDrawRoi X=0,Y=3,width=9,height=9", PlcLine());
     }
 
     static uint[] Region(CarmraPage page)
