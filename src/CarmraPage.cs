@@ -61,7 +61,7 @@ namespace TCVisionDemo
                 // result + 8 size + 4 width + 4 height = 20 bytes.
                 using (var writer = new System.IO.BinaryWriter(new TwinCAT.Ads.AdsStream(8)))
                 {
-                    using (var reader = new System.IO.BinaryReader(new AdsStream(20 + 0)))
+                    using (var reader = new System.IO.BinaryReader(new AdsStream(20)))
                     {
                        
                         writer.Write(info.nImageWidth);
@@ -69,7 +69,7 @@ namespace TCVisionDemo
                         // The read buffer holds a 4-byte result code followed by the reply. A set
                         // high bit in that code marks failure, and the catch below swallows it, so
                         // the previous image stays on screen.
-                        long lres = adsClient.ReadWrite(0xF005 /* TCADS_CONTROLCMD */, (uint)hGetBitmapSize, (AdsStream)reader.BaseStream, (AdsStream)writer.BaseStream);
+                        adsClient.ReadWrite(0xF005 /* TCADS_CONTROLCMD */, (uint)hGetBitmapSize, (AdsStream)reader.BaseStream, (AdsStream)writer.BaseStream);
                         var hresult = reader.ReadInt32();
                         if ((hresult & 0x80000000) != 0) throw new ArgumentException($"RpcCallFailed: LoadPictureError 0x{hresult:X}");
 
@@ -89,7 +89,7 @@ namespace TCVisionDemo
                         writer.Write(info.nSrcImageSize);
                         writer.Write(info.nImageWidth);
                         writer.Write(info.nImageHeight);
-                        long lres = adsClient.ReadWrite(0xF005 /* TCADS_CONTROLCMD */, (uint)hGetBitmapImage, (AdsStream)reader.BaseStream, (AdsStream)writer.BaseStream);
+                        adsClient.ReadWrite(0xF005 /* TCADS_CONTROLCMD */, (uint)hGetBitmapImage, (AdsStream)reader.BaseStream, (AdsStream)writer.BaseStream);
                         var hresult = reader.ReadInt32();
                         if ((hresult & 0x80000000) != 0) throw new ArgumentException($"RpcCallFailed: LoadPictureError 0x{hresult:X}");
 
@@ -130,7 +130,6 @@ namespace TCVisionDemo
                 adsClient.DeleteVariableHandle(hGetBitmapSize);
             if(hGetBitmapImage!= 0)
                 adsClient.DeleteVariableHandle(hGetBitmapImage);
-            ComboBox comb = (ComboBox)sender;
             hGetBitmapSize = adsClient.CreateVariableHandle(strName + "#<<ITcVnBitmapExportRpcUnlocked>>GetBitmapSize");
             if(hGetBitmapSize != 0)
                 hGetBitmapImage = adsClient.CreateVariableHandle(strName + "#<<ITcVnBitmapExportRpcUnlocked>>GetBitmapImageRpcUnlocked");
